@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class FullScreen : MonoBehaviour
+{
+
+
+    void Awake()
+    {
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+
+/// <summary>
+/// 对象工厂
+/// </summary>
+/// <typeparam name="T"></typeparam>
+public interface IObjectFactory<T>
+{
+    T Create();
+}
+
+/// <summary>
+///  自定义对象工厂
+/// </summary>
+/// <typeparam name="T"></typeparam>
+public class CustomObjectFactory<T> : IObjectFactory<T>
+{
+    System.Func<T> mFactoryMethod;
+
+    public CustomObjectFactory( System.Func<T> factoryMethod )
+    {
+        mFactoryMethod = factoryMethod;
+    }
+
+    #region IObjectFactory<T> Members
+
+    public T Create()
+    {
+        return mFactoryMethod();
+    }
+    #endregion
+}
