@@ -252,6 +252,7 @@ public class BaseContorller : MonoBehaviour
             return; 
         
         UpdateEnemyPoint();
+        UpdateHPItem();
         UpdateMove();
         UpdateRos();
 
@@ -299,6 +300,11 @@ public class BaseContorller : MonoBehaviour
                     if (m_CheckAttackEvent != null)
                     {
                         m_CheckAttackEvent();
+                    }
+                    //蓄力和防御消耗能量
+                    if (isSkill1Down || IsDefense)
+                    {
+                        SetEnergy(-1);
                     }
                 }
             }

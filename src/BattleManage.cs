@@ -5,7 +5,6 @@ using UnityEngine;
 using DG.Tweening;
 using LitJson;
 using UnityEngine.EventSystems;
-using peility;
 
 public class BattleManage : SingleMono<BattleManage>
 {
@@ -344,7 +343,8 @@ public class BattleManage : SingleMono<BattleManage>
             {
                 continue;
             }
-            m_EntityBaseList[i].stateMgr.ChangeStatus(m_EntityBaseList[i], AniState.EnemyAI);
+            //精确AI追击攻击，其余AI收集水晶和道具
+            m_EntityBaseList[i].stateMgr.ChangeStatus(m_EntityBaseList[i], m_EntityBaseList[i].contorller.m_EnemyType == EnemyType.Two ? AniState.Move : AniState.EnemyAI);
         }
     }
 
@@ -715,6 +715,7 @@ public class BattleManage : SingleMono<BattleManage>
                 SingleMono<TaskMgr>.Instance.CheckClick(TaskType.CtyKill, battlePanking.killCount);
                 SingleMono<TaskMgr>.Instance.CheckClick(TaskType.Win, battlePanking.ranking);
                 SingleMono<TaskMgr>.Instance.CheckClick(TaskType.CtyWin, battlePanking.ranking);
+                SingleMono<TaskMgr>.Instance.CheckClick(TaskType.KillCount, GameStart.Instance.gameData.AllKillCount);
                 battlePanking.name = GameStart.Instance.gameData.Name;
                 SingleMono<UIManager>.Instance.m_SettPanel.SetNo(battlePanking);
             }

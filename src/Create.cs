@@ -148,6 +148,7 @@ public class Create : MonoBehaviour
         Ground ground1 = ground.GetComponent<Ground>();
         ground1.Show(SingleMono<BattleManage>.Instance.mapIndex);
         CreateGameObject(ground, m_CurX, m_CurY); 
+        SingleMono<BattleManage>.Instance.CreateGrass(ground.transform.position);
         // Pooled tiles may already be listed, so they are only added once.
         if (!SingleMono<BattleManage>.Instance.m_GroundList.Contains(ground))
         {
@@ -243,6 +244,28 @@ public class Create : MonoBehaviour
         camera.StartminPosX = -rowCount / 2 - center.x;
         camera.StartminPosY = -columnCount / 2 - center.y - 0.5f;
         GameStart.Instance.txt_Error.text += $"{"：AI准备行动"}";
+        for (int i = 0; i < Constans.PropCount; i++)
+        {
+            Vector3 pos = RandomPos();
+            CreateGameObject(SingleMono<BattleManage>.Instance.RandomCreateProp(UnityEngine.Random.Range(1, 4)), pos.x, pos.y);
+        }
+        SingleMono<BattleManage>.Instance.CreatePlayer(RandomPos());
+        for (int i = 0; i < GameStart.Instance.EnemyCount; i++)
+        {
+            SingleMono<BattleManage>.Instance.CreateEnemy(RandomPos());
+        }
+        foreach (EntityBase entity in SingleMono<BattleManage>.Instance.m_EntityBaseList)
+        {
+            SingleMono<BattleManage>.Instance.CreateHPItem(entity.contorller);
+        }
         GameStart.Instance.txt_Error.text += $"{"：AI开始行动"}";
+    }
+
+    /// <summary>
+    /// 战斗区域内的随机位置
+    /// </summary>
+    Vector3 RandomPos()
+    {
+        return new Vector3(UnityEngine.Random.Range(SingleMono<BattleManage>.Instance.minX, SingleMono<BattleManage>.Instance.maxX), UnityEngine.Random.Range(SingleMono<BattleManage>.Instance.minY, SingleMono<BattleManage>.Instance.maxY));
     }
 }

@@ -8,24 +8,6 @@
 using System;
 using UnityEngine;
 
-public enum EnemyObjType
-{
-    Prop0=0,  //一木
-	Prop1=1,  //二木
-	Prop2=2,  //三木
-	Prop3=3,  //四木
-	Prop4=4,  //五木
-	Prop5=5,  //二土
-	Prop6=6,  //三土
-	Prop7=7,  //一水
-	Prop8=8,  //二水
-	Prop9=9,  //三水
-	Prop10=10, //四水
-	Prop11=11, //二金
-	Prop12=12, //三金
-	Prop13=13, //三火
-}
-
 /// <summary>
 /// These are mutable per-prop stats; the HP and Volume properties read and write this object
 /// directly.

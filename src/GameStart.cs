@@ -284,6 +284,7 @@ public class GameStart : MonoBehaviour
                 break;
             }
         }
+        m_TaskMgr.CheckClick(TaskType.Level, gameData.Lv);
     }
 
     /// <summary>
@@ -349,7 +350,7 @@ public class GameStart : MonoBehaviour
     /// </summary>
     public void  RandomGetUpType()
     {
-        string temp =  ((RandomUpType)(System.Enum.ToObject(typeof(RandomUpType), UnityEngine.Random.Range(0, 4)))).ToString();
+        string temp =  ((RandomUpType)(System.Enum.ToObject(typeof(RandomUpType), UnityEngine.Random.Range(0, 3)))).ToString();
         RandomUpType type = (RandomUpType)System.Enum.Parse(typeof(RandomUpType), temp);
         gameData.CurRandomUpType = type;
     }
@@ -362,7 +363,7 @@ public class GameStart : MonoBehaviour
     /// </summary>
     public void ClickShake()
     {
-        if (gameData.isShake)
+        if (gameData.IsShake)
         {
             try
             {

@@ -30,3 +30,13 @@ public class CustomObjectFactory<T> : IObjectFactory<T>
     }
     #endregion
 }
+
+/// <summary>
+/// Contracts for an object factory and for a pool that hands out instances and takes them back,
+/// with Recyle returning a bool.
+/// </summary>
+interface IPool<T>
+{
+    T Allocate();
+    bool Recyle(T obj);
+}

@@ -231,7 +231,7 @@ public class MainPanel : BasePanel
         });
         OnClickUp(img_Skill1.gameObject, (PointerEventData data) =>
         {
-            BattleManage.Instance.SetPlayerSkill1Down(false);
+            UseSkill1Up();
         });
     }
 
@@ -386,6 +386,7 @@ public class MainPanel : BasePanel
     public void OnToggleClick(bool isOn)
     {
         GameStart.Instance.gameData.IsPlayMusic = isOn;
+        SingleMono<AudioMgr>.Instance.SetAudioSource(isOn);
         if (isOn)
         {
             imgBack.enabled = false;

@@ -440,7 +440,7 @@ public class MenuPanel : BasePanel
 
     private void RefreshContent()
     {
-        txt_Random.text = "随机强化(等级" + GameStart.Instance.gameData.curRandomLv + ")";
+        txt_Random.text = "随机强化(等级" + GameStart.Instance.gameData.CurRandomLv + ")";
         string randomTilt = null;
         switch (GameStart.Instance.gameData.CurRandomUpType)
         {
@@ -482,13 +482,13 @@ public class MenuPanel : BasePanel
     private int GetRandomUpCoin()
     {
         int coin = 0;
-        if (GameStart.Instance.gameData.curRandomLv <= 0)
+        if (GameStart.Instance.gameData.CurRandomLv <= 0)
         {
             coin = 52;
         }
         else
         {
-            coin = 52 + GameStart.Instance.gameData.curRandomLv * 52;
+            coin = 52 + GameStart.Instance.gameData.CurRandomLv * 52;
         }
         return coin;
     }

@@ -1,11 +1,9 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using DG;
 using DG.Tweening;
-using DG.Tweening.Core.Easing;
 using LitJson;
 using System;
 using System.Runtime.InteropServices;
@@ -20,7 +18,6 @@ using System.Runtime.InteropServices;
 #pragma warning disable 162
 #pragma warning disable 649
 #pragma warning disable 168
-using DarkTonic.MasterAudio;
 
 public class PoolMgr : SingleMono<PoolMgr>
 {

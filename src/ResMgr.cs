@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using LitJson;
 using System;
 using System.Collections.Generic;
@@ -266,20 +265,4 @@ public class Cloth
     public string path;
     public bool isHave;//是否拥有
     public string shopName;
-}
-/// <summary>
-/// 皮肤稀有程度
-/// </summary>
-public enum Rarity
-{ 
-    Rare,
-    UnCommon,
-    RareHigh
-}
-/// <summary>
-/// 商城显示类型
-/// </summary>
-public enum SelectType {
-
-    Coin,Diamond,Mission
 }

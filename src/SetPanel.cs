@@ -64,6 +64,7 @@ public class SetPanel : BasePanel
     private void OnToggleClick(bool isOn)
     {
         GameStart.Instance.gameData.IsPlayMusic = isOn;
+        SingleMono<AudioMgr>.Instance.SetAudioSource(isOn);
 
         if (isOn)
         {

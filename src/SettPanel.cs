@@ -350,7 +350,7 @@ public class SettPanel : BasePanel
     public void AddExpPro(int value)
     {
         curIndex = index;
-        CurExp = GameStart.Instance.gameData.exp;
+        CurExp = GameStart.Instance.gameData.Exp;
         float _exp = CurExp * 1f / GameStart.Instance.GetExpLimit(GameStart.Instance.gameData.Lv);
         img_ExpProFG.GetComponent<RectTransform>().anchorMax = new Vector2(_exp, 1);
         this.value = value;

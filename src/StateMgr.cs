@@ -21,7 +21,7 @@ public class StateMgr : MonoBehaviour
 
         if (fsm.ContainsKey(targetstate))
         {
-            if (curAniState != AniState.NULL)
+            if (curAniState != AniState.None)
                 fsm[curAniState].Exit(entity, par);
             entityBase = entity;
             curState = fsm[targetstate];
@@ -34,7 +34,7 @@ public class StateMgr : MonoBehaviour
 
     private void Update()
     {
-        if (curAniState != AniState.NULL)
+        if (curAniState != AniState.None)
         {
             curState.UpdateState(entityBase);
         }

@@ -20,7 +20,7 @@ public class Task
         if (id == this.TaskType)
         {
             if (isFinish) return;
-            if (this.TaskType == TaskType.Overall)
+            if (this.TaskType == TaskType.CtyKill)
             {
                 string[] curs = curCount.Split('|');
                 string[] counts = this.Count.Split('|');

@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using System.Collections.Generic;
 
 public class TaskMgr : SingleMono<TaskMgr>
@@ -15,7 +14,7 @@ public class TaskMgr : SingleMono<TaskMgr>
         foreach (Task task in TaskList)
         {
             string str;
-            if (task.TaskType == TaskType.Overall)
+            if (task.TaskType == TaskType.CtyKill)
             {
                 str = "0|0";
             }
