@@ -299,6 +299,8 @@ public class PoolMgr : SingleMono<PoolMgr>
     void ResetShuPool(GameObject go)
     {
         go.SetActive(false);
+        //回池的障碍物移出地图，切换场景时不被销毁
+        go.transform.parent = GameStart.Instance.m_Map;
     }
     GameObject CreateGroundPool()
     {

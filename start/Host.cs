@@ -65,6 +65,7 @@ public class Host
             Input.SetKey(key, words[0] == "key");
             return string.Empty;
         }
+        words[1] = words[1].Trim('/');
         GameObject go = Engine.Find(words[1]);
         if (go == null)
         {

@@ -41,10 +41,14 @@ namespace UnityEngine
         public static TextWriter Log = Console.Error;
 
         /// <summary>
-        /// Empties the scene and starts the clock, the input and the caches anew, with a main camera.
+        /// Destroys the scene and starts the clock, the input and the caches anew, with a main camera.
         /// </summary>
         public static void Reset()
         {
+            foreach (GameObject root in s_Roots)
+            {
+                DestroyTree(root);
+            }
             s_Roots.Clear();
             s_Behaviours.Clear();
             s_Colliders.Clear();
