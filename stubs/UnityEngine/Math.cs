@@ -20,31 +20,17 @@ namespace UnityEngine
         public static Vector2 zero { get { return new Vector2(0, 0); } }
         public static Vector2 up { get { return new Vector2(0, 1); } }
         public float sqrMagnitude { get { return x * x + y * y; } }
-        public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
-
-        public Vector2 normalized
-        {
-            get
-            {
-                float m = magnitude;
-                return m > 1E-05f ? this / m : zero;
-            }
-        }
+        public float magnitude { get { return ((Vector3)this).magnitude; } }
+        public Vector2 normalized { get { return ((Vector3)this).normalized; } }
 
         public static float Distance(Vector2 a, Vector2 b)
         {
-            return (a - b).magnitude;
+            return Vector3.Distance(a, b);
         }
 
         public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
         {
-            Vector2 delta = target - current;
-            float dist = delta.magnitude;
-            if (dist <= maxDistanceDelta || dist == 0)
-            {
-                return target;
-            }
-            return current + delta / dist * maxDistanceDelta;
+            return Vector3.MoveTowards(current, target, maxDistanceDelta);
         }
 
         public static Vector2 ClampMagnitude(Vector2 vector, float maxLength)
