@@ -419,6 +419,7 @@ public class MenuPanel : BasePanel
             if (present.Date > history.Date)
             {
                 GameStart.Instance.gameData.AdmRecevieCount = 3;
+                txt_Adm.text = "今日剩余次数<color=#FF0000>" + GameStart.Instance.gameData.AdmRecevieCount + "</color>次";
             }
         }
     }

@@ -50,7 +50,7 @@ public class Host
     /// </summary>
     public string Run(string command)
     {
-        string[] words = command.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        string[] words = command.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length < 2)
         {
             return "usage: tap|down|drag|up|key|unkey|type|show ...";
@@ -65,11 +65,21 @@ public class Host
             Input.SetKey(key, words[0] == "key");
             return string.Empty;
         }
-        words[1] = words[1].Trim('/');
-        GameObject go = Engine.Find(words[1]);
+        // The path is the longest run of words that names an object, so that names with spaces
+        // ("Scroll View") work; what follows it is the command's argument.
+        string rest = words[1].Trim();
+        GameObject go = null;
+        for (int end = rest.Length; end > 0 && go == null; end = rest.LastIndexOf(' ', end - 1))
+        {
+            go = Engine.Find(rest.Substring(0, end));
+            if (go != null)
+            {
+                words = new[] { words[0], rest.Substring(0, end).Trim('/'), end < rest.Length ? rest.Substring(end + 1) : string.Empty };
+            }
+        }
         if (go == null)
         {
-            return "no such object: " + words[1];
+            return "no such object: " + rest;
         }
         switch (words[0])
         {
@@ -85,12 +95,12 @@ public class Host
                 {
                     return "not typed: " + words[1];
                 }
-                field.text = words.Length > 2 ? words[2] : string.Empty;
+                field.text = words[2];
                 return string.Empty;
             case "down":
             case "drag":
             case "up":
-                return Point(go, words[0], words.Length > 2 ? words[2] : string.Empty) ? string.Empty : "not pointed: " + words[1];
+                return Point(go, words[0], words[2]) ? string.Empty : "not pointed: " + words[1];
         }
         return "no such command: " + words[0];
     }
