@@ -63,7 +63,6 @@ namespace UnityEngine
             UnityPlayerActivity.Reset();
             Time.time = Time.realtimeSinceStartup = s_FixedTime = 0;
             Time.timeScale = 1;
-            Time.frameCount = 0;
             GameObject camera = new GameObject("Main Camera");
             camera.tag = "MainCamera";
             camera.m_Kept = true;
@@ -97,7 +96,6 @@ namespace UnityEngine
         /// </summary>
         public static void Step(float seconds)
         {
-            Time.frameCount++;
             Input.NextFrame();
             Action[] calls = s_NextFrame.ToArray();
             s_NextFrame.Clear();
@@ -105,7 +103,6 @@ namespace UnityEngine
             {
                 Guard(call);
             }
-            Time.unscaledDeltaTime = seconds;
             Time.realtimeSinceStartup += seconds;
             float scaled = seconds * Time.timeScale;
             RunStarts();
@@ -477,12 +474,10 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static float timeScale { get; set; } = 1;
         public static float fixedDeltaTime { get { return 0.02f; } }
-        public static int frameCount { get; internal set; }
     }
 
     public static class Screen

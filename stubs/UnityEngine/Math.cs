@@ -183,22 +183,11 @@ namespace UnityEngine
             this.b = b;
             this.a = a;
         }
-
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32((byte)Mathf.RoundToInt(Mathf.Clamp(c.r, 0, 1) * 255), (byte)Mathf.RoundToInt(Mathf.Clamp(c.g, 0, 1) * 255),
-                (byte)Mathf.RoundToInt(Mathf.Clamp(c.b, 0, 1) * 255), (byte)Mathf.RoundToInt(Mathf.Clamp(c.a, 0, 1) * 255));
-        }
     }
 
     public static class Mathf
     {
         public static float Clamp(float value, float min, float max)
-        {
-            return value < min ? min : value > max ? max : value;
-        }
-
-        public static int Clamp(int value, int min, int max)
         {
             return value < min ? min : value > max ? max : value;
         }
@@ -230,8 +219,6 @@ namespace UnityEngine
         {
             s_Random = new System.Random(seed);
         }
-
-        public static float value { get { return (float)s_Random.NextDouble(); } }
 
         /// <summary>
         /// The upper bound is excluded; an empty range returns min.

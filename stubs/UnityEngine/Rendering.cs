@@ -22,7 +22,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private Material m_Material;
-        public bool enabled = true;
         public int sortingOrder;
 
         public Material material
@@ -55,7 +54,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        public bool orthographic = true;
         public Color backgroundColor;
 
         public static Camera main { get { return Engine.s_MainCamera ? Engine.s_MainCamera : null; } }
