@@ -157,11 +157,6 @@ namespace UnityEngine
             return found;
         }
 
-        internal static bool Has(MonoBehaviour behaviour, string name)
-        {
-            return Method(behaviour.GetType(), name) != null;
-        }
-
         /// <summary>
         /// Calls a message by name, private ones too, and logs what it throws.
         /// </summary>
@@ -203,7 +198,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour b in s_Behaviours.ToArray())
             {
-                if (b.m_Started && Runs(b) && Has(b, message))
+                if (b.m_Started && Runs(b))
                 {
                     Send(b, message);
                 }
