@@ -271,6 +271,7 @@ public class MenuMgr : SingleMono<MenuMgr>
             //重新加载服装界面
             LoadCloth();
         }
+        SingleMono<UIManager>.Instance.m_MenuPanel.RefreshUI();
         //动画显示界面
         SingleMono<UIManager>.Instance.m_MenuPanel.ShowReceiveCloth(SingleMono<ResMgr>.Instance.LoadSprite(cloth.path, false), isShow, isAdm);
     }

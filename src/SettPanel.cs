@@ -246,12 +246,15 @@ public class SettPanel : BasePanel
         TwoTween.PlayForward();
 
         //增加经验
-        AddExpPro(SingleMono<BattleManage>.Instance.playerContorller.GetExp());
+        int _playerExp = SingleMono<BattleManage>.Instance.playerContorller.GetExp();
+        _playerExp += (int)((GameStart.Instance.gameData.AddExp * 0.01f) * _playerExp);
+        AddExpPro(_playerExp);
         //玩家获得的金币
         int _playerCoin = (GameStart.Instance.EnemyCount + 1) - m_BattlePanking.ranking + 1;
+        _playerCoin += (int)((GameStart.Instance.gameData.AddCoin * 0.01f) * _playerCoin);
         txt_CoinCount.text = _playerCoin.ToString();
         GameStart.Instance.AddCoin(_playerCoin);
-        GameStart.Instance.AddTwoExpCoin(SingleMono<BattleManage>.Instance.playerContorller.GetExp(), _playerCoin);
+        GameStart.Instance.AddTwoExpCoin(_playerExp, _playerCoin);
 
         coin = _playerCoin;
     }

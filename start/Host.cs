@@ -1,8 +1,9 @@
 /*
  * The host's part of the Unity player: it sets up what the game's first scene holds, a root
- * "GameStart" object (with an "AudioGo" child holding the background and UI AudioSources, and a few
- * colours for GameStart.colorList) and a root "AndroidEvent" object, then runs frames and carries
- * out the commands a player gives. Program runs it from standard input; the tests drive it alike.
+ * "GameStart" object (with an "AudioGo" child holding the background and UI AudioSources, a few
+ * colours for GameStart.colorList, the wardrobe's tab group and the closed ranking list) and a root
+ * "AndroidEvent" object, then runs frames and carries out the commands a player gives. Program runs
+ * it from standard input; the tests drive it alike.
  */
 using System;
 using System.Collections.Generic;
@@ -29,6 +30,15 @@ public class Host
         {
             new Color32(255, 82, 82, 255), new Color32(64, 196, 255, 255), new Color32(255, 214, 0, 255), new Color32(105, 240, 174, 255),
         });
+        // The wardrobe's outer/inner tabs form one group with the outer tab on, and the battle's
+        // ranking list starts closed.
+        Transform tabs = gameStart.transform.Find("Canvas/MenuPanel/ButtomPin/ClothPage/SeletTgl");
+        ToggleGroup group = tabs.gameObject.AddComponent<ToggleGroup>();
+        tabs.Find("tgl_Innter").GetComponent<Toggle>().group = group;
+        Toggle outTab = tabs.Find("tgl_Out").GetComponent<Toggle>();
+        outTab.group = group;
+        outTab.isOn = true;
+        gameStart.transform.Find("Canvas/MainPanel/RigthTopPin/trs_Ranking/img_BG/Scroll View").gameObject.SetActive(false);
         gameStart.SetActive(true);
         new GameObject("AndroidEvent").AddComponent<AndroidEvent>();
     }

@@ -253,6 +253,7 @@ public class BattleJobTests : GameTest
         string row = Rank + "Scroll View/Viewport/Content/#";
         List<int> counts = Enumerable.Range(0, 9).Select(i => int.Parse(TextAt(row + i + "/txt_Count"))).ToList();
         Assert.Equal(counts.OrderByDescending(c => c), counts);
+        Assert.True(On(Rank + "Image") && !On(Rank + "Scroll View"));
         for (int i = 0; i < 3; i++)
         {
             Do("tap " + Rank + "Image");

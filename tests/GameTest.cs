@@ -22,6 +22,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
+        Environment.SetEnvironmentVariable("UNITY_ADS_FAIL", null);
         Engine.Log = log;
         UnityEngine.Random.InitState(12345);
     }

@@ -106,6 +106,20 @@ public class MenuJobTests : GameTest
         host.Run("tap " + Strong + "btn_CoinUp");
         Assert.Equal(50, Data.Coin);
         Assert.Equal(11, Data.AddBaseCoin);
+        Data.AddCoin = Data.AddExp = 100;
+        EnterBattle();
+        Player.Volume = 40000;
+        Battle.gameTime = 0.01f;
+        host.Frames(2.1f);
+        int exp = Player.GetExp();
+        Do("tap " + Sett + "RightPin/OnePage/BG/btn_Next");
+        Assert.Equal(50 + 18, Data.Coin);
+        host.Frames(2.1f);
+        int gained = Data.Exp;
+        Do("tap " + Sett + "RightPin/TwoPage/btn_TwoReward");
+        host.Frames(0.05f);
+        Assert.Equal(50 + 36, Data.Coin);
+        Assert.Equal(gained + 2 * exp, Data.Exp);
         NoExceptions();
     }
 
@@ -127,6 +141,10 @@ public class MenuJobTests : GameTest
         Do("tap " + Items + "#3/tgl_Item");
         Assert.Equal("登录<Color=#00FF12>1</Color>/3天解锁", TextAt(Cloth + "BG/Text"));
         Assert.Equal("Image/InnterImage/0", Data.InnterClothPath);
+        Do("tap " + Cloth + "SeletTgl/tgl_Out");
+        Assert.Equal("Image/OutImage/3", Get<Image>(Items + "#1/tgl_Item/Background/Image").sprite.name);
+        Do("tap " + Cloth + "SeletTgl/tgl_Innter");
+        Assert.Equal("Image/InnterImage/3", Get<Image>(Items + "#3/tgl_Item/Background/Image").sprite.name);
         BootToMenu();
         Assert.Equal("Image/OutImage/3", Get<Image>(Wear + "Out").sprite.name);
         NoExceptions();
@@ -150,6 +168,7 @@ public class MenuJobTests : GameTest
             sawNew |= isNew;
             sawRepeat |= !isNew;
             Assert.Equal(coin - price + (isNew ? 0 : price / 2), Data.Coin);
+            Assert.Equal(Data.Coin.ToString(), TextAt(Coins));
             Assert.Equal(!isNew, Engine.Find(Menu + "ReceivePin/txt_R").activeSelf);
             Assert.Equal((price * 2).ToString(), TextAt(Cloth + "btn_Receive/txt_Coin"));
         }
@@ -180,6 +199,7 @@ public class MenuJobTests : GameTest
         host.Frames(0.1f);
         Assert.Equal(1, UnityPlayerActivity.AdsWatched);
         Assert.Equal(5, Data.Coin);
+        Assert.Equal("5", TextAt(Coins));
         Assert.Equal("已拥有\n(返还5个齿轮币)", TextAt(Menu + "ReceivePin/txt_R"));
         Assert.Equal("今日剩余次数<color=#FF0000>2</color>次", TextAt(Adm + "/txt_Adm"));
         Assert.Equal("1", SingleMono<TaskMgr>.Instance.TaskList.Find(t => t.TaskType == TaskType.Abs).curCount);
@@ -196,7 +216,11 @@ public class MenuJobTests : GameTest
         OpenCloth();
         Assert.Equal(3, Data.AdmRecevieCount);
         Assert.Equal("今日剩余次数<color=#FF0000>3</color>次", TextAt(Adm + "/txt_Adm"));
-        Engine.Find("AndroidEvent").SendMessage("ShowVideoFail");
+        Environment.SetEnvironmentVariable("UNITY_ADS_FAIL", "1");
+        Do("tap " + Adm);
+        host.Frames(0.05f);
+        Assert.Equal(3, UnityPlayerActivity.AdsWatched);
+        Assert.Equal(3, Data.AdmRecevieCount);
         Assert.True(Engine.Find("GameStart/Canvas/ErrorText").activeSelf);
         Assert.Equal("视频显示失败", TextAt("GameStart/Canvas/ErrorText"));
         host.Frames(1.9f);

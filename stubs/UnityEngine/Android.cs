@@ -3,8 +3,9 @@
  * activity (com.unity3d.player.UnityPlayer's currentActivity). UnityCallShake stands in for the
  * vibrator: it logs and counts the vibration. ShowInterstitialAd stands in for the ad service: the
  * video counts as watched, and on the next frame the activity sends ShowVideoWin, then ShowVideo, to
- * the root object named "AndroidEvent", as UnitySendMessage does. Any other class, field or call
- * throws, as it does off Android.
+ * the root object named "AndroidEvent", as UnitySendMessage does; with the environment setting
+ * UNITY_ADS_FAIL=1 there is no ad to show and it sends ShowVideoFail instead. Any other class, field
+ * or call throws, as it does off Android.
  */
 using System;
 
@@ -61,14 +62,20 @@ namespace UnityEngine
             }
             else if (methodName == "ShowInterstitialAd")
             {
-                AdsWatched++;
+                bool fail = Environment.GetEnvironmentVariable("UNITY_ADS_FAIL") == "1";
+                if (!fail)
+                {
+                    AdsWatched++;
+                }
                 Engine.s_NextFrame.Add(() =>
                 {
                     GameObject receiver = Engine.Find("AndroidEvent");
                     if (receiver != null)
                     {
-                        receiver.SendMessage("ShowVideoWin");
-                        receiver.SendMessage("ShowVideo");
+                        foreach (string message in fail ? new[] { "ShowVideoFail" } : new[] { "ShowVideoWin", "ShowVideo" })
+                        {
+                            receiver.SendMessage(message);
+                        }
                     }
                 });
             }
