@@ -304,7 +304,7 @@ public class BaseContorller : MonoBehaviour
                     //蓄力和防御消耗能量
                     if (isSkill1Down || IsDefense)
                     {
-                        SetEnergy(-1);
+                        SetEnergy(Energy > 0 ? -1 : 0);
                     }
                 }
             }

@@ -180,7 +180,7 @@ public class CombatRuleTests : GameTest
     }
 
     [Fact]
-    public void EnergyDrainsOneATickWhileShieldingOrChargingRefillsTwoOtherwiseAndAnEmptyShieldDrops()
+    public void EnergyDrainsOneATickWhileShieldingOrChargingRefillsTwoOtherwiseAndAnEmptyShieldOrChargeDrops()
     {
         BootToMenu();
         EnterBattle(false);
@@ -200,6 +200,15 @@ public class CombatRuleTests : GameTest
         Player.Energy = 2;
         host.Frames(0.3f);
         Assert.False(Player.IsDefense);
+        Player.Energy = 0;
+        Player.SetDefense(true);
+        host.Frames(0.15f);
+        Assert.False(Player.IsDefense);
+        Player.Energy = 0;
+        Player.SetSkill1Energy(true);
+        host.Frames(0.15f);
+        Assert.False(Player.isSkill1Down);
+        Assert.True(Player.Energy >= 0);
         NoExceptions();
     }
 }
