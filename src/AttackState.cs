@@ -62,7 +62,7 @@ public class AttackState : IState
                     if (curSkillIndex <= 0 || entity.contorller.Energy <= 0)
                     {
                         //使用技能
-                        float t = skillIndex - curSkillIndex;
+                        float t = skillIndex * 0.5f - curSkillIndex;
                         int count = (int)(t / 0.5f);
 
                         if (count > 3) count = 3;
@@ -94,6 +94,7 @@ public class AttackState : IState
                             entity.stateMgr.ChangeStatus(entity, AniState.Move, true);
 
                         }, time * 500, PETimeUnit.Millisecond, 1);
+                        curSkillIndex = -1;
 
                     }
 

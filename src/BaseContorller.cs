@@ -596,7 +596,7 @@ public class BaseContorller : MonoBehaviour
         {
             int attackValue = (int)(Volume * damageValue);
             bool isPlayAtkSound = false;
-            for (int i = 0; i < m_AttackGo.Count; i++)
+            for (int i = m_AttackGo.Count - 1; i >= 0 && i < m_AttackGo.Count; i--)
             {
                 if (m_AttackGo[i].activeSelf == false)
                     continue;

@@ -198,7 +198,7 @@ public class BattleManage : SingleMono<BattleManage>
         }
         catch (Exception e)
         {
-            GameStart.Instance.txt_Error.text += string.Format("创建Player: {0}:/n{1}",e.Message,e.StackTrace);
+            GameStart.Instance.txt_Error.text += string.Format("创建Player: {0}:\n{1}",e.Message,e.StackTrace);
         }
         
     }

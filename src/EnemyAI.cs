@@ -43,6 +43,7 @@ public class EnemyAI : IState
                     if (enemyEntity == null || !enemyEntity.gameObject.activeSelf)
                     {
                         entity.contorller.m_SkillDownList.Remove(enemyEntity);
+                        i--;
                         continue;
                     }
                     //有碰到敌人啦
@@ -146,6 +147,7 @@ public class EnemyAI : IState
     /// </summary>
     public void DefenseStop()
     {
+        isRandomMove = false;
         contorller.SetMove(Vector2.zero);
         float time = Random.Range(0.1f, 1.1f);
         GameStart.Instance.peTimer.AddTimeTask((int id) =>
@@ -158,6 +160,7 @@ public class EnemyAI : IState
     /// </summary>
     public void DefenseMove()
     {
+        isRandomMove = false;
         Vector3 dir = (contorller.transform.position - defenseCtrl.transform.position).normalized;
         contorller.SetMove(dir);
         GameStart.Instance.peTimer.AddTimeTask((int id) =>

@@ -44,6 +44,7 @@ public class EnemyMoveState : IState
                 if (enemyEntity == null || !enemyEntity.gameObject.activeSelf)
                 {
                     entity.contorller.m_SkillDownList.Remove(enemyEntity);
+                    i--;
                     continue;
                 }
                 if (enemyEntity.tag == Constans.TagEnemy)

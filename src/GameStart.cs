@@ -408,7 +408,7 @@ public class GameStart : MonoBehaviour
         {
             System.DateTime one = System.DateTime.Parse(gameData.LoginDay);
             System.DateTime two = System.DateTime.Now;
-            if ((two - one).Days > 0)
+            if ((two.Date - one.Date).Days > 0)
             {
                 //不是第一次登陆
                 m_TaskMgr.CheckClick(TaskType.LoginDay, 1);
@@ -441,7 +441,7 @@ public class GameStart : MonoBehaviour
         //滚动任务数值
         SingleMono<UIManager>.Instance.m_SettPanel.AddRCoin(TwoExp , TwoCoin);
         gameData.Coin += TwoCoin;
-        gameData.Exp += TwoExp;
+        CalcExp(TwoExp);
         TwoCoin = 0;
         TwoExp = 0;
         PlayerAbs = 0;

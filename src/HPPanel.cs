@@ -36,6 +36,7 @@ public class HPPanel : BasePanel
             hpItemDic[contorller].gameObject.SetActive(false);
             SingleMono<PoolMgr>.Instance.HPItemPool.Recyle(hpItemDic[contorller].gameObject);
             contorller.rectTransform = null;
+            hpItemDic.Remove(contorller);
         }
     }
     public void SetHPItem(BaseContorller contorller)
@@ -57,7 +58,7 @@ public class HPPanel : BasePanel
     }
     public void GameOver()
     {
-        foreach (var item in hpItemDic.Keys)
+        foreach (var item in new List<BaseContorller>(hpItemDic.Keys))
         {
             RemoveHPItem(item);
         }

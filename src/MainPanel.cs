@@ -173,7 +173,7 @@ public class MainPanel : BasePanel
     private void OnTouchDown(PointerEventData data)
     {
         touchStartPos = data.position;
-        SetActive(img_DirBg, false);
+        SetActive(img_DirBg, true);
         img_DirBg.transform.position = data.position;
     }
 

@@ -232,6 +232,10 @@ public class MenuMgr : SingleMono<MenuMgr>
             {
                 commodityItems[index].img_Selcet.gameObject.SetActive(true);
                 yield return new WaitForSeconds(time);
+                if (i == line && commodityItems[index].cloth == cloth)
+                {
+                    yield break;
+                }
                 commodityItems[index].img_Selcet.gameObject.SetActive(false);
             }
         }

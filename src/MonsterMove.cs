@@ -12,7 +12,7 @@ public class MonsterMove : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // 物体的移动
-        this.transform.Translate(this.transform.right * Time.deltaTime * speed);
+        this.transform.Translate(this.transform.right * Time.deltaTime * speed, Space.World);
 	}
 
     // 碰撞函数

@@ -157,6 +157,10 @@ public class PoolCreateMgr : SingleMono<PoolCreateMgr>
     {
         GameObject go = m_PoolMgr.EnemyPointGoPool.Allocate();
         go.SetActive(true);
+        if (!EnemyPointGoList.Contains(go))
+        {
+            EnemyPointGoList.Add(go);
+        }
 
         int temp = UnityEngine.Random.Range(0, GameStart.Instance.colorList.Count);
         Color32 col = GameStart.Instance.colorList[temp];

@@ -1,8 +1,7 @@
 /*
  * Keeps the scene's scroll direction and exposes itself through the static instance, which
  * CameraMovement reads. Start snapshots scrollDirection into direction and publishes the instance.
- * After that, Update writes the snapshot back whenever scrollDirection differs, so any later
- * change to scrollDirection is undone on the next frame.
+ * After that, Update takes each later change of scrollDirection into the snapshot.
  */
 using UnityEngine;
 
@@ -18,7 +17,7 @@ public class SpaceManager : MonoBehaviour
 	 * change the scrolling direction eaisly for testing */
 	public ScrollDirection scrollDirection;
 	/// <summary>
-	/// Holds the value from Start, which Update restores.
+	/// Holds the value from Start, which Update keeps up to date.
 	/// </summary>
 	private ScrollDirection direction;
 	
@@ -36,7 +35,7 @@ public class SpaceManager : MonoBehaviour
 	{
 		if (direction != scrollDirection)
 		{
-			scrollDirection = direction;
+			direction = scrollDirection;
 		}
 	}
 }

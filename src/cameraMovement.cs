@@ -1,7 +1,8 @@
 /*
  * Scrolls the camera along the axis set by SpaceManager.instance.scrollDirection, which must
  * already be assigned when Start runs. currentScrollPosition acts as a clock. Start seeds it so
- * that cameraSpeed times the clock equals the camera's current coordinate. Update advances the
+ * that the first target, cameraSpeed times the clock (negated when scrolling right to left or up
+ * to down), equals the camera's current coordinate. Update advances the
  * clock by each frame's time and eases the camera toward that moving target, leaving the other
  * axes unchanged.
  */
@@ -26,15 +27,21 @@ public class CameraMovement : MonoBehaviour
         switch (SpaceManager.instance.scrollDirection)
         {
             case ScrollDirection.LeftToRight:
-            case ScrollDirection.RightToLeft:
                 // Example: x = 16 with cameraSpeed 8 gives 2, so the first target, 8 × 2, is where
                 // the camera already is.
                 currentScrollPosition = transform.position.x / cameraSpeed;
                 break;
 
+            case ScrollDirection.RightToLeft:
+                currentScrollPosition = -transform.position.x / cameraSpeed;
+                break;
+
             case ScrollDirection.DownToUp:
-            case ScrollDirection.UpToDown:
                 currentScrollPosition = transform.position.y / cameraSpeed;
+                break;
+
+            case ScrollDirection.UpToDown:
+                currentScrollPosition = -transform.position.y / cameraSpeed;
                 break;
         }
     }

@@ -68,6 +68,9 @@ public class BattleJobTests : GameTest
             Assert.Equal(e.contorller == Player, e.stateMgr.curAniState == AniState.None);
         });
         Assert.All(new[] { Battle.m_EnemyObj, Battle.m_GrassList, Battle.m_ShuList }, Assert.NotEmpty);
+        SingleMono<UIManager>.Instance.m_HPPanel.RemoveHPItem(Player);
+        Battle.CreateHPItem(Player);
+        Assert.NotNull(Player.rectTransform);
         host.Frames(3);
         Assert.Equal("02:26", TextAt(Main + "TopPin/txt_Time"));
         NoExceptions();
@@ -84,8 +87,10 @@ public class BattleJobTests : GameTest
         Do("drag " + Stick + " 200 100");
         host.Frames(0.5f);
         Assert.True(Player.transform.position.x > 61);
+        Assert.True(On(Stick + "/imgDirBg"));
         Do("up " + Stick + " 200 100");
         Assert.Equal(Vector2.zero, Player.moveDir);
+        Assert.False(On(Stick + "/imgDirBg"));
         Press("Defense", false);
         Press("Attack", true);
         Assert.True(Player.isRos);
@@ -130,19 +135,26 @@ public class BattleJobTests : GameTest
         BootToMenu();
         EnterBattle();
         FreezeAi();
-        BaseContorller foe = Ais(EnemyType.One)[0], guard = Ais(EnemyType.One)[1];
-        foe.SetMove(Vector2.zero);
-        foe.SetDefense(false);
+        BaseContorller foe = Ais(EnemyType.One)[0], guard = Ais(EnemyType.One)[1], other = Ais(EnemyType.Two)[0];
+        foreach (BaseContorller target in new[] { foe, other })
+        {
+            target.SetMove(Vector2.zero);
+            target.SetDefense(false);
+            target.Volume = 100;
+        }
         Player.transform.position = new Vector3(40, 40);
         foe.transform.position = new Vector3(40, 40.3f);
+        other.transform.position = new Vector3(40, 39.7f);
         Press("Defense", false);
         Press("Attack", true);
         host.Frames(0.55f);
         Assert.Contains(foe.Volume, new[] { 70, 75, 80 });
+        Assert.Equal(foe.Volume, other.Volume);
         host.Frames(2);
         Assert.Contains(foe, Battle.m_DeadList);
-        Assert.Equal(1, Player.KillCount);
-        Assert.Contains(foe.UserName, TextAt("GameStart/Canvas/TipsPanel/TopPin/tipsBG/txt_Tips"));
+        Assert.Equal(2, Player.KillCount);
+        string feed = TextAt("GameStart/Canvas/TipsPanel/TopPin/tipsBG/txt_Tips");
+        Assert.True(feed.Contains(foe.UserName) || feed.Contains(other.UserName), feed);
 
         float view = Camera.main.orthographicSize;
         Do("key D");
@@ -151,7 +163,8 @@ public class BattleJobTests : GameTest
             Player.transform.position = crystal.transform.position;
             host.Frames(0.05f);
         }
-        Assert.InRange(Player.Volume, 195, 220);
+        // Each wall the spin breaks beside the fighters pays 100 more.
+        Assert.InRange(Player.Volume - 100 * Player.PropKillCount, 295, 320);
         host.Frames(1);
         Assert.True(Player.transform.localScale.x > 1.02f && Camera.main.orthographicSize > view);
 
@@ -204,6 +217,8 @@ public class BattleJobTests : GameTest
         BootToMenu();
         EnterBattle();
         List<BaseContorller> ones = Ais(EnemyType.One), twos = Ais(EnemyType.Two);
+        // Too big to be a charge target, so the idle player outlives the watch.
+        Player.Volume = 1000;
         Assert.All(ones, c => Assert.True(c.isRos && c.m_entityBase.stateMgr.curAniState == AniState.EnemyAI));
         HashSet<AniState> seen = new HashSet<AniState>();
         for (int i = 0; i < 600; i++)
@@ -239,6 +254,34 @@ public class BattleJobTests : GameTest
         }
         Vector2 away = (runner.transform.position - Player.transform.position).normalized, dir = runner.moveDir.normalized;
         Assert.True(away.x * dir.x + away.y * dir.y > 0.95f);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void Job12_AiChargeDashesByItsTier()
+    {
+        BootToMenu();
+        EnterBattle();
+        FreezeAi();
+        BaseContorller ai = Ais(EnemyType.Two)[0];
+        EntityBase entity = ai.m_entityBase;
+        foreach (BaseContorller other in Ais(EnemyType.One).Concat(Ais(EnemyType.Two)).Where(c => c != ai))
+        {
+            other.transform.position = new Vector3(-60, -60);
+        }
+        ai.SetDefense(false);
+        Player.transform.position = new Vector3(60, 0);
+        ai.transform.position = new Vector3(85, 0);
+        // Seed 3 makes Enter pick a charge of tier 2: a 0.25 s dash at speed 20.
+        UnityEngine.Random.InitState(3);
+        entity.stateMgr.ChangeStatus(entity, AniState.AttackState);
+        Vector3 from = Vector3.zero;
+        for (int i = 0; i < 120 && entity.stateMgr.curAniState == AniState.AttackState; i++)
+        {
+            from = ai.skillMove ? from : ai.transform.position;
+            host.Frames(1f / 60);
+        }
+        Assert.InRange((ai.transform.position - from).magnitude, 4.5f, 5.5f);
         NoExceptions();
     }
 
@@ -319,7 +362,8 @@ public class BattleJobTests : GameTest
         Do("tap " + Two + "btn_TwoReward");
         host.Frames(0.05f);
         Assert.Equal(coins + 18, Data.Coin);
-        Assert.Equal(gained + exp, Data.Exp);
+        Assert.Equal(level + 2, Data.Lv);
+        Assert.Equal(gained + exp - GameStart.Instance.GetExpLimit(level + 1), Data.Exp);
         host.Frames(2.9f);
         Do("tap " + Two + "btn_Exit");
         host.Frames(3);

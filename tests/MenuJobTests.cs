@@ -52,6 +52,10 @@ public class MenuJobTests : GameTest
         AudioSource bg = Engine.Find("GameStart/AudioGo").GetComponents<AudioSource>()[0];
         Assert.True(bg.isPlaying && bg.clip.name == "Audio/BGMenu");
         Assert.Equal("1", SingleMono<TaskMgr>.Instance.TaskList.Find(t => t.TaskType == TaskType.LoginDay).curCount);
+        // A login late yesterday is under 24 hours ago, yet today is a new day.
+        Data.LoginDay = DateTime.Today.AddMinutes(-1).ToString();
+        BootToMenu();
+        Assert.Equal("2", SingleMono<TaskMgr>.Instance.TaskList.Find(t => t.TaskType == TaskType.LoginDay).curCount);
         NoExceptions();
     }
 
@@ -115,11 +119,12 @@ public class MenuJobTests : GameTest
         Do("tap " + Sett + "RightPin/OnePage/BG/btn_Next");
         Assert.Equal(50 + 18, Data.Coin);
         host.Frames(2.1f);
-        int gained = Data.Exp;
+        int gained = Data.Exp, level = Data.Lv;
         Do("tap " + Sett + "RightPin/TwoPage/btn_TwoReward");
         host.Frames(0.05f);
         Assert.Equal(50 + 36, Data.Coin);
-        Assert.Equal(gained + 2 * exp, Data.Exp);
+        Assert.Equal(level + 1, Data.Lv);
+        Assert.Equal(gained + 2 * exp - GameStart.Instance.GetExpLimit(level), Data.Exp);
         NoExceptions();
     }
 

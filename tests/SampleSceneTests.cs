@@ -32,6 +32,10 @@ public class SampleSceneTests : GameTest
         Assert.True(monster.transform.position.x > -3 + 4, "a monster walks right at its speed");
         host.Frames(4);
         Assert.Equal(2, Named("Monster").Length);
+        GameObject turned = Named("Monster").Single(m => m != monster);
+        turned.transform.Rotate(0, 0, 90);
+        host.Frames(0.5f);
+        Assert.True(turned.transform.position.y > 2 + 2, "a turned monster walks the way it faces");
 
         GameObject player = Make<PlayerMove>("Player", Vector3.zero);
         player.GetComponent<PlayerMove>().speed = 2;
@@ -94,6 +98,9 @@ public class SampleSceneTests : GameTest
         Assert.Contains(sprited.GetComponent<SpriteRenderer>().sprite, sprites);
         Assert.True(Camera.main.transform.position.x > 0.05f, "CameraMovement scrolls the camera left to right");
         Assert.InRange(image.transform.localEulerAngles.z, 9.5f, 10.5f);
+        SpaceManager.instance.scrollDirection = ScrollDirection.DownToUp;
+        host.Frames(1);
+        Assert.True(Camera.main.transform.position.y > 1, "a later scroll direction is kept");
 
         Object.Destroy(Camera.main.GetComponent<CameraMovement>());
         GameObject player = Make<PlayerMove>("Player", new Vector3(4, -2, 0));
