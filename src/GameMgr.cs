@@ -55,7 +55,7 @@ public class GameMgr : SingleMono<GameMgr> {
             }
             else
             {
-                curProg = 99 + 40 + 21;
+                curProg = 160;
             }
             if (m_CurProgress < curProg)
             {
@@ -68,7 +68,7 @@ public class GameMgr : SingleMono<GameMgr> {
                     m_LoadEnd();
                     m_LoadEnd = null;
                 }
-                curProg = 99 + 99+2;
+                curProg = 200;
                 m_Async = null;
             }
             SingleMono<UIManager>.Instance.m_LoadingPanel.SetPrg(m_CurProgress / 2 * 0.01f);
