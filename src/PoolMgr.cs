@@ -2,22 +2,9 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using DG;
 using DG.Tweening;
 using LitJson;
 using System;
-using System.Runtime.InteropServices;
-
-#pragma warning disable 414
-#pragma warning disable 108
-#pragma warning disable 1591
-#pragma warning disable 1570
-#pragma warning disable 219
-#pragma warning disable 169
-#pragma warning disable 183
-#pragma warning disable 162
-#pragma warning disable 649
-#pragma warning disable 168
 
 public class PoolMgr : SingleMono<PoolMgr>
 {
@@ -227,7 +214,7 @@ public class PoolMgr : SingleMono<PoolMgr>
     }
     void ResetCrystalPool(GameObject go) {
         Debug.Log("晶体消失");
-        go.SetActive(false); ;
+        go.SetActive(false);
     }
     GameObject CreateShuPool()
     {
