@@ -798,7 +798,7 @@ public class BaseContorller : MonoBehaviour
             value = 1;
         }
 
-        Volume -= (int)value;
+        Volume -= value;
         SetVolumeScale();
 
         enemyContorller.RemveAttackList(gameObject);
@@ -945,7 +945,7 @@ public class BaseContorller : MonoBehaviour
         else
         {
             SingleMono<PoolMgr>.Instance.m_PlayerPool.Recyle(gameObject);
-            GameStart.Instance.txt_Error.text += string.Format("重置PlayerController");
+            GameStart.Instance.txt_Error.text += "重置PlayerController";
         }
         transform.parent = GameStart.Instance.m_Map;
         ResetContorller();
@@ -967,13 +967,11 @@ public class BaseContorller : MonoBehaviour
         float tempValue = 0f;
         if (Volume - 100 > 0)
         {
-            float volumeValue = (Volume - 100) * (Constans.AddScale);
-            tempValue = volumeValue;
+            tempValue = (Volume - 100) * (Constans.AddScale);
         }
         else
         {
-            float volumeValue2 = Volume / 100;
-            tempValue = volumeValue2;
+            tempValue = Volume / 100;
         }
 
         targetScaleValue = tempValue;
@@ -1068,7 +1066,7 @@ public class BaseContorller : MonoBehaviour
         if (m_entityBase != null && m_entityBase.stateMgr != null)
         {
             m_entityBase.stateMgr.curAniState = AniState.None;
-        };
+        }
 
         if (GetType() != typeof(EnemyContorller))
         {
@@ -1159,9 +1157,7 @@ public class BaseContorller : MonoBehaviour
     //产生死亡特效
     public void CreateColEffect(Vector3 targetPos)
     {
-        Vector3 selfPos = targetPos;
-
-        Vector3 dirVec = transform.position - selfPos;
+        Vector3 dirVec = transform.position - targetPos;
 
         float angle = Vector3.Angle(Vector3.up, dirVec.normalized);
 

@@ -118,7 +118,7 @@ public class BattleManage : SingleMono<BattleManage>
                 SingleMono<UIManager>.Instance.m_LoadingPanel.SetWndState(false);
                 SingleMono<UIManager>.Instance.m_HPPanel.SetWndState(true);
                 SingleMono<UIManager>.Instance.m_MainPanel.SetWndState(true);
-                GameStart.Instance.txt_Error.text = string.Format("：开始创建地图");
+                GameStart.Instance.txt_Error.text = "：开始创建地图";
                 //创建方格
                 create.CreateMap();
                 isGame = true;
@@ -127,11 +127,11 @@ public class BattleManage : SingleMono<BattleManage>
                 {
                     Camera.main.gameObject.GetComponent<FollowCamera>().playerGo = playerContorller.gameObject;
                 }
-                GameStart.Instance.txt_Error.text += string.Format("：完成创建地图");
+                GameStart.Instance.txt_Error.text += "：完成创建地图";
             }
             catch (Exception s)
             {
-                GameStart.Instance.txt_Error.text += string.Format("：出现错误" + s.Message);
+                GameStart.Instance.txt_Error.text += "：出现错误" + s.Message;
             }
         },length,PETimeUnit.Millisecond);
         #endregion
@@ -178,16 +178,16 @@ public class BattleManage : SingleMono<BattleManage>
             GameObject player = PoolMgr.Instance.m_PlayerPool.Allocate();
             player.SetActive(true);
             player.transform.position = pos;
-            GameStart.Instance.txt_Error.text += string.Format("1-");
+            GameStart.Instance.txt_Error.text += "1-";
             playerContorller = player.GetComponent<BaseContorller>();
-            GameStart.Instance.txt_Error.text += string.Format("创建了PlayerController");
+            GameStart.Instance.txt_Error.text += "创建了PlayerController";
             playerContorller.StartContorller();
-            GameStart.Instance.txt_Error.text += string.Format("2-");
+            GameStart.Instance.txt_Error.text += "2-";
             if (Camera.main != null && Camera.main.gameObject!=null && Camera.main.gameObject.GetComponent<FollowCamera>() != null)
             {
                 Camera.main.gameObject.GetComponent<FollowCamera>().playerGo = player;
             }
-            GameStart.Instance.txt_Error.text += string.Format("3-");
+            GameStart.Instance.txt_Error.text += "3-";
             StateMgr stateMgr = this.gameObject.AddComponent<StateMgr>();
             stateMgr.Init();
             EntityBase entity = new EntityBase() { stateMgr = stateMgr, contorller = playerContorller};
@@ -728,7 +728,7 @@ public class BattleManage : SingleMono<BattleManage>
         SpriteRenderer item = go.GetComponent<SpriteRenderer>();
         if (item!=null)
         {
-            item.sortingOrder = PropLayer + -(int)go.transform.position.y;
+            item.sortingOrder = PropLayer - (int)go.transform.position.y;
         }
 
     }

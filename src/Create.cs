@@ -243,7 +243,7 @@ public class Create : MonoBehaviour
         camera.StartmaxPosY = columnCount / 2 + center.y - 0.5f;
         camera.StartminPosX = -rowCount / 2 - center.x;
         camera.StartminPosY = -columnCount / 2 - center.y - 0.5f;
-        GameStart.Instance.txt_Error.text += $"{"：AI准备行动"}";
+        GameStart.Instance.txt_Error.text += "：AI准备行动";
         for (int i = 0; i < Constans.PropCount; i++)
         {
             Vector3 pos = RandomPos();
@@ -258,7 +258,7 @@ public class Create : MonoBehaviour
         {
             SingleMono<BattleManage>.Instance.CreateHPItem(entity.contorller);
         }
-        GameStart.Instance.txt_Error.text += $"{"：AI开始行动"}";
+        GameStart.Instance.txt_Error.text += "：AI开始行动";
     }
 
     /// <summary>

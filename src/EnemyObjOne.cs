@@ -14,15 +14,14 @@ public class EnemyObjOne : EnemyObj
             value = 1;
         }
 
-        int valueTemp = value;
         this.HP -= value;
         Vector3 dir = contorller.transform.position - this.transform.position;
         dir.x = Mathf.Clamp(dir.x, -m_MaxX, m_MaxX);
         dir.y = Mathf.Clamp(dir.y, -m_MaxY, m_MaxY);
-        contorller.CreateColEffect(this.transform.position + (Vector3)dir);
+        contorller.CreateColEffect(this.transform.position + dir);
         if (this.HP <= 0)
         {
-            this.ShowHpText(contorller, valueTemp);
+            this.ShowHpText(contorller, value);
             contorller.RemveAttackList(this.gameObject);
             CreateEnemyCrystal(contorller);
             switch (type)
@@ -37,7 +36,7 @@ public class EnemyObjOne : EnemyObj
             SingleMono<PoolCreateMgr>.Instance.CreatePropDead(transform.position);
             return true;
         }
-        this.ShowHpText(contorller, valueTemp);
+        this.ShowHpText(contorller, value);
         SetAttakeMal();
         return false;
     }

@@ -350,9 +350,7 @@ public class GameStart : MonoBehaviour
     /// </summary>
     public void  RandomGetUpType()
     {
-        string temp =  ((RandomUpType)(System.Enum.ToObject(typeof(RandomUpType), UnityEngine.Random.Range(0, 3)))).ToString();
-        RandomUpType type = (RandomUpType)System.Enum.Parse(typeof(RandomUpType), temp);
-        gameData.CurRandomUpType = type;
+        gameData.CurRandomUpType = (RandomUpType)System.Enum.ToObject(typeof(RandomUpType), UnityEngine.Random.Range(0, 3));
     }
 
     [HideInInspector]

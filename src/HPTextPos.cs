@@ -20,7 +20,7 @@ public class HPTextPos : MonoBehaviour
     {
         if (m_RectTransform != null)
         {
-            Vector2 screenPos = Camera.main.WorldToScreenPoint(transform.position); ;  //血条头顶3D对象的屏幕坐标
+            Vector2 screenPos = Camera.main.WorldToScreenPoint(transform.position);  //血条头顶3D对象的屏幕坐标
             m_RectTransform.position = screenPos;
             if (screenPos.x > Screen.width || screenPos.x < 0 || screenPos.y > Screen.height || screenPos.y < 0)
             {

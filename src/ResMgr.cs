@@ -66,7 +66,7 @@ public class ResMgr : SingleMono<ResMgr>
                         cloth.path =node.InnerText;
                         break;
                     case "Rarity":
-                        cloth.rarity= (Rarity)System.Enum.Parse(typeof(Rarity), node.InnerText); ;
+                        cloth.rarity= (Rarity)System.Enum.Parse(typeof(Rarity), node.InnerText);
                         break;
                     case "ShopName":
                         cloth.shopName=(node.InnerText);

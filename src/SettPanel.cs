@@ -362,7 +362,7 @@ public class SettPanel : BasePanel
         curExp = 0;
         GameStart.Instance.CalcExp(value);
 
-        addSpeed = (int)((value / 1f) * Time.deltaTime);
+        addSpeed = (int)(value * Time.deltaTime);
     }
 
     int curIndex;
@@ -504,11 +504,11 @@ public class SettPanel : BasePanel
         m_MaxKillCount = panking.maxSkillCount;
 
 
-        speed_Ranking = (float)m_Ranking / addTime;
-        speed_KillCount = (float)m_KillCount / addTime;
-        speed_PropKillCount = (float)m_PropKillCount / addTime;
-        speed_Volum = (float)m_Volum / addTime;
-        speed_MaxKillCount = (float) m_MaxKillCount / addTime;
+        speed_Ranking = m_Ranking / addTime;
+        speed_KillCount = m_KillCount / addTime;
+        speed_PropKillCount = m_PropKillCount / addTime;
+        speed_Volum = m_Volum / addTime;
+        speed_MaxKillCount = m_MaxKillCount / addTime;
 
         txt_Ranking.text = 0.ToString() ;
         txt_KillCount.text = 0.ToString();
