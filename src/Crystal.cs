@@ -18,7 +18,7 @@ public class Crystal : MonoBehaviour
     private float curSpeed;
     private bool isMove;
     public bool isPlayer;
-    private int name;
+    private int number;
     private BaseContorller playerTarget;
     TrailRenderer trailRenderer;
     private void Awake()
@@ -89,7 +89,7 @@ public class Crystal : MonoBehaviour
     {
         spriteRenderer.sprite = SingleMono<ResMgr>.Instance.LoadSprite("Image/Crystal/" + SingleMono<BattleManage>.Instance.mapIndex, false);
         vluome = value;
-        name = GameStart.Instance.CyCount;
+        number = GameStart.Instance.CyCount;
         GameStart.Instance.CyCount++;
     }
 

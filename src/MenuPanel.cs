@@ -392,16 +392,16 @@ public class MenuPanel : BasePanel
             string createTime = GameStart.Instance.gameData.BoxCreateTime;
             var history = DateTime.Parse(createTime);
             var present = System.DateTime.Now;
-            var TimeSpan = present.Subtract(history);
-            var dd = (int)TimeSpan.TotalSeconds;
-            if (dd > UpdateReceiveTime)
+            var timeSpan = present.Subtract(history);
+            var seconds = (int)timeSpan.TotalSeconds;
+            if (seconds > UpdateReceiveTime)
             {
                 GameStart.Instance.gameData.RecevieCoin = 10;
                 txt_ReceiveCoin.text = GameStart.Instance.gameData.RecevieCoin.ToString();
             }
             else
             {
-                curReceiveTime = UpdateReceiveTime - dd;
+                curReceiveTime = UpdateReceiveTime - seconds;
                 txt_ReceiveCoin.text = GameStart.Instance.gameData.RecevieCoin.ToString();
                 txt_Time.gameObject.SetActive(true);
             }
@@ -779,10 +779,10 @@ public class MenuPanel : BasePanel
         int count = 0;
         if (task.TaskType == TaskType.CtyKill)
         {
-            string[] curargeCount = task.curCount.Split('|');
-            string[] argeCount = task.Count.Split('|');
-            curCount = int.Parse(curargeCount[0]);
-            count = int.Parse(argeCount[0]);
+            string[] curCounts = task.curCount.Split('|');
+            string[] counts = task.Count.Split('|');
+            curCount = int.Parse(curCounts[0]);
+            count = int.Parse(counts[0]);
 
         }
         else
@@ -790,15 +790,15 @@ public class MenuPanel : BasePanel
             curCount = int.Parse(task.curCount);
             count = int.Parse(task.Count);
         }
-        float PPP = (curCount * 1.0f) / (count * 1.0f);
-        Rtrs_ClothFG.GetComponent<Image>().fillAmount = PPP;
+        float progress = (curCount * 1.0f) / (count * 1.0f);
+        Rtrs_ClothFG.GetComponent<Image>().fillAmount = progress;
         string text = string.Empty;
         switch (task.TaskType)
         {
             case TaskType.CtyKill:
-                string[] curargeCount = task.curCount.Split('|');
-                string[] argeCount = task.Count.Split('|');
-                text = string.Format("累积<Color=#00FF12>{0}</Color>/{1}次击杀{2}名敌人解锁", curargeCount[0], argeCount[0], argeCount[1]);
+                string[] curCounts = task.curCount.Split('|');
+                string[] counts = task.Count.Split('|');
+                text = string.Format("累积<Color=#00FF12>{0}</Color>/{1}次击杀{2}名敌人解锁", curCounts[0], counts[0], counts[1]);
 
                 break;
             case TaskType.Level:

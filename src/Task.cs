@@ -14,10 +14,10 @@ public class Task
     /// <summary>
     /// 检查
     /// </summary>
-    /// <param name="id"></param>
-    /// <param name="Count"></param>
-    public void Check(TaskType id,int Count) {
-        if (id == this.TaskType)
+    /// <param name="taskType"></param>
+    /// <param name="count"></param>
+    public void Check(TaskType taskType,int count) {
+        if (taskType == this.TaskType)
         {
             if (isFinish) return;
             if (this.TaskType == TaskType.CtyKill)
@@ -28,7 +28,7 @@ public class Task
                 int cur1Count = int.Parse(curs[1]);
                 int count0 = int.Parse(counts[0]);
                 int count1 = int.Parse(counts[1]);
-                if (Count >= count1)//满足条件1
+                if (count >= count1)//满足条件1
                 {
                     cur0Count++;
                     curCount = cur0Count+"|"+cur1Count;
@@ -47,7 +47,7 @@ public class Task
             else if (this.TaskType == TaskType.Win)
             {
                 int curCount1 = int.Parse(curCount);
-                if (Count<=3)
+                if (count<=3)
                 {
                     curCount1++;
                 }          
@@ -66,7 +66,7 @@ public class Task
             else if (this.TaskType == TaskType.CtyWin)
             {
                 int curCount1 = int.Parse(curCount);
-                if (Count <= 3)
+                if (count <= 3)
                 {
                     curCount1++;
                 }
@@ -87,8 +87,8 @@ public class Task
             }
             else if (this.TaskType == TaskType.Level || this.TaskType == TaskType.KillCount)
             {
-                curCount =Count+ "";
-                if (Count >= int.Parse(this.Count))
+                curCount =count+ "";
+                if (count >= int.Parse(this.Count))
                 {
                     Debug.Log("完成任务：" + ID);
                     isFinish = true;
@@ -100,7 +100,7 @@ public class Task
                 }
                 
             }else{               
-                int curCount1 = int.Parse(curCount)+Count;
+                int curCount1 = int.Parse(curCount)+count;
                 curCount = curCount1 + "" ;
                 if (curCount1 >= int.Parse(this.Count)){
                     Debug.Log("完成任务：" + ID);

@@ -5,11 +5,11 @@
 using UnityEngine;
 
 public class Weapon : MonoBehaviour {
-    private GameObject go1;
+    private GameObject arrowGo;
     private Transform parent;
 
     void Start () {
-        go1 = Resources.Load("Prefab/Arrow") as GameObject;
+        arrowGo = Resources.Load("Prefab/Arrow") as GameObject;
         parent = transform.parent;
 	}
 	
@@ -22,7 +22,7 @@ public class Weapon : MonoBehaviour {
     void CreateArrow()
     {
 
-        GameObject go = Instantiate(go1);
+        GameObject go = Instantiate(arrowGo);
         go.transform.position=  transform.position;
 
         // A negative parent x scale gives pos Vector3.right and a mirrored arrow. A zero or
