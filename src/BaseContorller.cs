@@ -91,8 +91,8 @@ public class BaseContorller : MonoBehaviour
     public int MaxVolume;
     //击杀计数
     private int m_KillCount;
-    public int maxSkillCount;
-    private int curSkillCount;
+    public int maxKillCount;
+    private int curKillCount;
 
     public int KillCount
     {
@@ -1044,8 +1044,8 @@ public class BaseContorller : MonoBehaviour
         transform.localScale = Vector3.one;
         Volume = 100;
         KillCount = 0;
-        maxSkillCount = 0;
-        curSkillCount = 0;
+        maxKillCount = 0;
+        curKillCount = 0;
         PropKillCount = 0;
         m_AttackGo.Clear();
         killCountTime = 0;
@@ -1055,7 +1055,7 @@ public class BaseContorller : MonoBehaviour
 
         skillDownTime = 0;
         targetScaleValue = 0;
-        curSkillCount = 0;
+        curKillCount = 0;
         MaxVolume = 100;
         MoveSpeed = GameStart.Instance.Speed;
         MaxEnergy = 100;
@@ -1102,14 +1102,14 @@ public class BaseContorller : MonoBehaviour
     {
         KillCount += value;
 
-        curSkillCount += value;
+        curKillCount += value;
         //是否处于连续击杀内
         
         killCountTime = KillTimeIndex;
 
-        if (curSkillCount > maxSkillCount)
+        if (curKillCount > maxKillCount)
         {
-            maxSkillCount = curSkillCount;
+            maxKillCount = curKillCount;
         }
 
         if (GetType() != typeof(EnemyContorller))
@@ -1121,12 +1121,12 @@ public class BaseContorller : MonoBehaviour
     //核算连续击杀
     public void UpdateKillTime()
     {
-        if (killCountTime > 0 && curSkillCount > 0)
+        if (killCountTime > 0 && curKillCount > 0)
         {
             killCountTime -= Time.deltaTime;
             if (killCountTime <= 0)
             {
-                curSkillCount = 0;
+                curKillCount = 0;
             }
         }
     }
@@ -1139,7 +1139,7 @@ public class BaseContorller : MonoBehaviour
     //获取分数
     public int GetExp()
     {
-        return (int)(MaxVolume * 0.055f) + PropKillCount * 5 + maxSkillCount * 50;
+        return (int)(MaxVolume * 0.055f) + PropKillCount * 5 + maxKillCount * 50;
     }
 
     //获取攻击位置

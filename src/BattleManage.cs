@@ -628,7 +628,7 @@ public class BattleManage : SingleMono<BattleManage>
             battlePanking.name = deadConList[i].UserName;
             battlePanking.propKillCount = deadConList[i].PropKillCount;
             battlePanking.killCount = deadConList[i].KillCount;
-            battlePanking.maxSkillCount = deadConList[i].maxSkillCount;
+            battlePanking.maxKillCount = deadConList[i].maxKillCount;
             battlePanking.maxVolume = deadConList[i].MaxVolume;
             battlePanking.volume = deadConList[i].Volume;
             battlePankings.Add(battlePanking);
@@ -705,7 +705,7 @@ public class BattleManage : SingleMono<BattleManage>
             battlePanking.name = deadConList[i].UserName;
             battlePanking.propKillCount = deadConList[i].PropKillCount;
             battlePanking.killCount = deadConList[i].KillCount;
-            battlePanking.maxSkillCount = deadConList[i].maxSkillCount;
+            battlePanking.maxKillCount = deadConList[i].maxKillCount;
             battlePanking.volume = deadConList[i].Volume;
             battlePanking.maxVolume = deadConList[i].MaxVolume;
 

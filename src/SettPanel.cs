@@ -12,7 +12,7 @@ public class BattlePanking
     public int maxVolume;
     public int killCount;
     public int propKillCount;
-    public int maxSkillCount;
+    public int maxKillCount;
 }
 
 public class SettPanel : BasePanel
@@ -501,7 +501,7 @@ public class SettPanel : BasePanel
         m_KillCount =panking.killCount;
         m_PropKillCount = panking.propKillCount;
         m_Volum = panking.maxVolume;
-        m_MaxKillCount = panking.maxSkillCount;
+        m_MaxKillCount = panking.maxKillCount;
 
 
         speed_Ranking = m_Ranking / addTime;
