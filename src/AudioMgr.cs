@@ -5,7 +5,7 @@ public  class AudioMgr : SingleMono<AudioMgr>
     private AudioSource BGAudio;
     private AudioSource UIAudio;
 
-    public bool isNull = false;
+    public bool isFadeOut = false;
 
 
     public override void Init()
@@ -66,28 +66,28 @@ public  class AudioMgr : SingleMono<AudioMgr>
         UIAudio.Play();
     }
 
-    public void SetNull()
+    public void SetFadeOut()
     {
-        isNull = true;
+        isFadeOut = true;
     }
 
-    float time = 1;
+    float fadeSpeed = 1;
 
-    public void UpdateNull()
+    public void UpdateFadeOut()
     {
-        if (BGAudio.volume >= 0.05f && isNull)
+        if (BGAudio.volume >= 0.05f && isFadeOut)
         {
-            BGAudio.volume -= this.time* Time.deltaTime;
+            BGAudio.volume -= fadeSpeed * Time.deltaTime;
             if (BGAudio.volume <= 0.05)
             {
-                isNull = false;
+                isFadeOut = false;
             }
         }
     }
 
     public override void OnUpdate()
     {
-        UpdateNull();
+        UpdateFadeOut();
         base.OnUpdate();
     }
 }

@@ -569,7 +569,7 @@ public class BattleManage : SingleMono<BattleManage>
     //游戏结束
     public void StopGame()
     {
-        SingleMono<AudioMgr>.Instance.SetNull();
+        SingleMono<AudioMgr>.Instance.SetFadeOut();
         foreach (EntityBase item in m_EntityBaseList)
         {
             item.stateMgr.curAniState = AniState.None;

@@ -578,7 +578,7 @@ public class MenuPanel : BasePanel
     private void OnBtnStartClick()
     {
         SingleMono<MenuMgr>.Instance.StartGame();
-        SingleMono<AudioMgr>.Instance.SetNull();
+        SingleMono<AudioMgr>.Instance.SetFadeOut();
     }
     private void OnBtnShopClick()
     {
