@@ -16,11 +16,11 @@ using UnityEngine;
  [Serializable]
 public class GameSaveData
 {
-    public List<InitData> IntDataList;
+    public List<IntData> IntDataList;
     public List<StringData> StringDataList;
 }
 [Serializable]
-public class InitData
+public class IntData
 {
     /// <summary>
     /// type is the key and index holds the stored integer.
@@ -64,7 +64,7 @@ public class Tools : SingleMono<Tools>
         {
             if (m_GameSaveData == null)
             {
-                GameSaveData loadData = LoadByBin();
+                GameSaveData loadData = LoadByJson();
                 if (loadData == null)
                 {
                     m_GameSaveData = new GameSaveData();
@@ -89,29 +89,29 @@ public class Tools : SingleMono<Tools>
     {
         if (GameSaveData.IntDataList == null)
         {
-            GameSaveData.IntDataList = new List<InitData>();
+            GameSaveData.IntDataList = new List<IntData>();
         }
         if (GameSaveData.IntDataList != null && GameSaveData.IntDataList.Count > 0)
         {
             // The first entry whose key matches is updated and saved, so this method never creates
             // a duplicate key.
-            foreach (InitData initData in GameSaveData.IntDataList)
+            foreach (IntData intData in GameSaveData.IntDataList)
             {
-                if (key.Equals(initData.type))
+                if (key.Equals(intData.type))
                 {
-                    initData.index = value;
-                    SaveByBin();
+                    intData.index = value;
+                    SaveByJson();
                     return;
                 }
             }
         }
-        InitData data = new InitData
+        IntData data = new IntData
         {
             type = key,
             index = value
         };
         GameSaveData.IntDataList.Add(data);
-        SaveByBin();
+        SaveByJson();
     }
 
     public void SetString(string key, string value)
@@ -128,7 +128,7 @@ public class Tools : SingleMono<Tools>
                 if (key.Equals(stringData.type))
                 {
                     stringData.value = value;
-                    SaveByBin();
+                    SaveByJson();
                     return;
                 }
             }
@@ -139,29 +139,29 @@ public class Tools : SingleMono<Tools>
             value = value
         };
         GameSaveData.StringDataList.Add(data);
-        SaveByBin();
+        SaveByJson();
     }
 
     /// <summary>
-    /// Returns defend (default -1) when the key is absent, so a stored -1 looks the same as a
+    /// Returns defaultValue (default -1) when the key is absent, so a stored -1 looks the same as a
     /// missing key.
     /// </summary>
-    public int GetInt(string key, int defend = -1)
+    public int GetInt(string key, int defaultValue = -1)
     {
         if (GameSaveData.IntDataList != null && GameSaveData.IntDataList.Count > 0)
         {
-            foreach (InitData initData in GameSaveData.IntDataList)
+            foreach (IntData intData in GameSaveData.IntDataList)
             {
-                if (initData.type.Equals(key))
+                if (intData.type.Equals(key))
                 {
-                    return initData.index;
+                    return intData.index;
                 }
             }
         }
-        return defend;
+        return defaultValue;
     }
 
-    public string GetString(string key, string defend = "")
+    public string GetString(string key, string defaultValue = "")
     {
         if (GameSaveData.StringDataList != null && GameSaveData.StringDataList.Count > 0)
         {
@@ -173,7 +173,7 @@ public class Tools : SingleMono<Tools>
                 }
             }
         }
-        return defend;
+        return defaultValue;
     }
 
 
@@ -181,7 +181,7 @@ public class Tools : SingleMono<Tools>
     /// Creates the folder if needed, then writes the full cached data; reading through the property
     /// also triggers the first load.
     /// </summary>
-    public void SaveByBin()
+    public void SaveByJson()
     {
         // 获取文件地址并进行存储    
         string path = Application.persistentDataPath + "/StreamingFile";
@@ -194,7 +194,7 @@ public class Tools : SingleMono<Tools>
         File.WriteAllText(Application.persistentDataPath + "/StreamingFile/GameData1.txt", JsonUtility.ToJson(GameSaveData));
     }
 
-    GameSaveData LoadByBin()
+    GameSaveData LoadByJson()
     {
         if (!File.Exists(Application.persistentDataPath + "/StreamingFile/GameData1.txt"))
             return null;
