@@ -69,7 +69,7 @@ public class ResMgr : SingleMono<ResMgr>
                         cloth.rarity= (Rarity)System.Enum.Parse(typeof(Rarity), node.InnerText);
                         break;
                     case "ShopName":
-                        cloth.shopName=(node.InnerText);
+                        cloth.shopName=node.InnerText;
                         break;
                 }
             }
@@ -79,14 +79,14 @@ public class ResMgr : SingleMono<ResMgr>
     public Cloth GetCloth(int id) {
         foreach (var cloth in m_ClothDic.Values)
         {
-            if ((id == cloth.ID)) {
+            if (id == cloth.ID) {
                 return cloth;
             }
         }
         return null;
     }
 
-    public GameObject GetPrefab(string path, bool isChase = false)
+    public GameObject GetPrefab(string path, bool isCache = false)
     {
         GameObject go = null;
         if (m_PrfabGo != null && m_PrfabGo.ContainsKey(path))
@@ -100,7 +100,7 @@ public class ResMgr : SingleMono<ResMgr>
              * 判断是否冲走
              * 名字是否存在
              */
-            if (isChase)
+            if (isCache)
             {
                 if (m_PrfabGo == null)
                 {
@@ -115,7 +115,7 @@ public class ResMgr : SingleMono<ResMgr>
 
         return go;
     }
-    public Sprite LoadSprite(string path, bool isChase = false)
+    public Sprite LoadSprite(string path, bool isCache = false)
     {
         Sprite sprite = null;
         if (m_SpriteList != null && m_SpriteList.ContainsKey(path))
@@ -130,7 +130,7 @@ public class ResMgr : SingleMono<ResMgr>
              * 判断是否冲走
              * 名字是否存在
              */
-            if (isChase)
+            if (isCache)
             {
                 if (m_SpriteList == null)
                 {
@@ -145,13 +145,13 @@ public class ResMgr : SingleMono<ResMgr>
         return sprite;
     }
 
-    public AudioClip LoadAudioClip(string path, bool isChase = false)
+    public AudioClip LoadAudioClip(string path, bool isCache = false)
     {
         AudioClip audioClip = null;
         if (!audioClipList.TryGetValue(path, out audioClip))
         {
             audioClip = Resources.Load<AudioClip>(path);
-            if (isChase)
+            if (isCache)
             {
                 audioClipList.Add(path, audioClip);
             }
