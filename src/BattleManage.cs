@@ -479,7 +479,7 @@ public class BattleManage : SingleMono<BattleManage>
         }
         if (gameTime == -1)
         {
-            SingleMono<UIManager>.Instance.m_MainPanel.SetTextTime(150);
+            SingleMono<UIManager>.Instance.m_MainPanel.SetTextTime(Constans.GameTime);
         }
         
     }
