@@ -21,7 +21,7 @@ public class ResMgr : SingleMono<ResMgr>
         LoadCloth("Xml/Cloth");
         InitName("Xml/rdname");
     }
-    //第一步，加载皮肤配置表
+    //加载皮肤配置表
     public void LoadCloth(string path)
     {
 
