@@ -139,10 +139,10 @@ public class EnemyObj : MonoBehaviour
         HP -= value;
         // The offset toward the attacker is clamped to the sprite box; an attacker 5 units right
         // of a prop with m_MaxX 1 places the effect 1 unit right of centre.
-        var browPos = contorller.transform.position - transform.position;
-        browPos.x = Mathf.Clamp(browPos.x, -m_MaxX, m_MaxX);
-        browPos.y = Mathf.Clamp(browPos.y, -m_MaxY, m_MaxY);
-        contorller.CreateColEffect(transform.position + browPos);
+        var hitPoint = contorller.transform.position - transform.position;
+        hitPoint.x = Mathf.Clamp(hitPoint.x, -m_MaxX, m_MaxX);
+        hitPoint.y = Mathf.Clamp(hitPoint.y, -m_MaxY, m_MaxY);
+        contorller.CreateColEffect(transform.position + hitPoint);
         if (HP <= 0)
         {
             // The number shown is only the HP actually removed: with 3 HP left, a hit of 10 makes
@@ -180,10 +180,10 @@ public class EnemyObj : MonoBehaviour
         // it still show them.
         if (contorller.GetType() != typeof(EnemyContorller))
         {
-            var browPos = contorller.transform.position - transform.position;
-            browPos.x = Mathf.Clamp(browPos.x, -m_MaxX, m_MaxX);
-            browPos.y = Mathf.Clamp(browPos.y, -m_MaxY, m_MaxY);
-            SingleMono<BattleManage>.Instance.CreateHPText(value, transform.position + browPos);
+            var hitPoint = contorller.transform.position - transform.position;
+            hitPoint.x = Mathf.Clamp(hitPoint.x, -m_MaxX, m_MaxX);
+            hitPoint.y = Mathf.Clamp(hitPoint.y, -m_MaxY, m_MaxY);
+            SingleMono<BattleManage>.Instance.CreateHPText(value, transform.position + hitPoint);
         }
     }
 
